@@ -37,11 +37,11 @@ public class Controller : MonoBehaviour {
     void Start () {
         init();
         controllerPic = GameObject.Find("ControllerPicture");
-        for(int i = 0; i < buttons.Length; i++)
+        for(int i = buttons.Length - 1; i >= 0; i--)
         {
             buttons[i] = GameObject.Find(i.ToString());
-            // Renaming the template sprite to index plus "0" claims pad 0, and it also keeps later
-            // Find calls on a bare index from hitting it again.
+            // Renaming the template sprite to index plus "0" claims pad 0. The loop runs from the last
+            // index down, so that "10" to "17" are found and renamed before "1" becomes "10".
             buttons[i].name = buttons[i].name + "0";
             buttons[i].GetComponent<SpriteRenderer>().enabled = false;
         }

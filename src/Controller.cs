@@ -91,10 +91,12 @@ public class Controller : MonoBehaviour {
             }
         }
         GameObject.Find("NumOfGamepads").GetComponent<Text>().text = "Number of Controllers Connected: " + numberOfConnectedGamepads.ToString();
-        // This assumes connected pads hold indices 0 up to the count minus one; with more than
-        // four, Find on a fifth picture returns null.
-        for (int i = 0; i < numberOfConnectedGamepads; i++)
+        // Each connected pad is drawn on the picture of its own index; with more than four, Find on
+        // a fifth picture returns null.
+        for (int i = 0; i < numGamePads(); i++)
         {
+            if (!isConnected(i))
+                continue;
             GameObject.Find(((int)button.RS).ToString() + i.ToString()).transform.position = RSBase[i];
             GameObject.Find(((int)button.LS).ToString() + i.ToString()).transform.position = LSBase[i];
             GameObject.Find(((int)button.RS).ToString() + i.ToString()).GetComponent<SpriteRenderer>().color = Color.white;

@@ -91,9 +91,8 @@ public class Controller : MonoBehaviour {
             }
         }
         GameObject.Find("NumOfGamepads").GetComponent<Text>().text = "Number of Controllers Connected: " + numberOfConnectedGamepads.ToString();
-        // Each connected pad is drawn on the picture of its own index; with more than four, Find on
-        // a fifth picture returns null.
-        for (int i = 0; i < numGamePads(); i++)
+        // Each connected pad is drawn on the picture of its own index; there are only four pictures.
+        for (int i = 0; i < numGamePads() && i < 4; i++)
         {
             if (!isConnected(i))
                 continue;

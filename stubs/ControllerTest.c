@@ -1,9 +1,9 @@
-/* Stand-in for the native ControllerTest library and the four pads behind it. setPad plays the pads:
-   it sets a pad's whole state as plugging it in and holding its inputs would. Where C# declares bool,
-   these return int, since DllImport marshals bool as 4 bytes. */
+/* Stand-in for the native ControllerTest library and five pads behind it, one more than Controller
+   pictures. setPad plays the pads: it sets a pad's whole state as plugging it in and holding its inputs
+   would. Where C# declares bool, these return int, since DllImport marshals bool as 4 bytes. */
 #include <string.h>
 
-enum { LEFT_STICK = 14, RIGHT_STICK, LT, RT, PADS = 4 };
+enum { LEFT_STICK = 14, RIGHT_STICK, LT, RT, PADS = 5 };
 
 /* buttons are bit masks in Controller.button order; axes holds LT, RT, the left stick's X and Y, then the right stick's */
 static struct { int connected, held, last; float axes[6]; } pads[PADS];

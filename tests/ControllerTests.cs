@@ -47,6 +47,9 @@ public class ControllerTests
         Assert.Equal("Number of Controllers Connected: 1", GameObject.Find("NumOfGamepads").GetComponent<Text>().text);
         Assert.True(Renderer(button.Y, 1).enabled);
         Assert.False(Renderer(button.X, 1).enabled);
+        Frames("4 A");
+        Assert.Equal("Number of Controllers Connected: 2", GameObject.Find("NumOfGamepads").GetComponent<Text>().text);
+        Frames("4 off");
     }
 
     [Fact]

@@ -47,7 +47,7 @@ public class Controller : MonoBehaviour {
         }
 		for(int i = 1; i < 4; i++)
         {
-            GameObject temp = Instantiate(controllerPic, GameObject.Find("Canvas").transform) as GameObject;
+            GameObject temp = Instantiate(controllerPic, GameObject.Find("Canvas").transform);
             // Pads 1 and 2 go right of the original picture in one row; pad 3 wraps to a second
             // row at x offset 0, moveY lower, under pad 0.
             if (i < 3)
@@ -57,7 +57,7 @@ public class Controller : MonoBehaviour {
             temp.name = "ControllerPicture" + i.ToString();
             for(int l = 0; l < buttons.Length; l++)
             {
-                GameObject temp2 = Instantiate(buttons[l], GameObject.Find("Canvas").transform) as GameObject;
+                GameObject temp2 = Instantiate(buttons[l], GameObject.Find("Canvas").transform);
                 if (i < 3)
                     temp2.transform.position = new Vector3(buttons[l].transform.position.x + (moveX * i), buttons[l].transform.position.y, buttons[l].transform.position.z);
                 else
